@@ -15,11 +15,11 @@ public class ObstacleHandle : MonoBehaviour {
 	
 	// Use this for initialization
 	IEnumerator Start () {
-		for(int i = 0; i < transform.childCount ; i++)
+		for(int i = 0, markers = transform.childCount; i < markers ; i++)
 		{
 			int ranValue = Random.Range (0, wasteobj.Length);
 			
-			Vector3 newPos = transform.GetChild(i).position;
+			Vector3 newPos = transform.Find(""+(i+1)).position;
 			GameObject Creater_Clone1 = Instantiate(wasteobj[ranValue],newPos + new Vector3(Random.Range(-1.0f, 1.0f),0,Random.Range(-1.0f, 1.0f)),Quaternion.identity) as GameObject;
 			Creater_Clone1.transform.eulerAngles = new Vector3(Random.Range (-45.0f, 45.0f), 0, Random.Range (-45.0f, 45.0f));
 			// Child markers must be named by their 1-based index ("1", "2", ...); otherwise Find

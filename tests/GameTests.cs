@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -70,7 +71,9 @@ public class GameTests {
 		GameObject road = Find("Road1");
 		Run(1);
 		GameObject[] waste = GameObject.FindGameObjectsWithTag("OBSTACLES1");
+		Assert.Equal(new[] { 1, 2, 3 }, waste.Select(w => (int)System.Math.Round(w.transform.position.z / 10)).OrderBy(z => z));
 		Assert.All(waste, w => Assert.Same(road.transform, w.transform.parent));
+		Assert.Equal(3, road.transform.childCount);
 		for (int i = 0; i < 50 && !Find("dustbeen"); i++)
 			Enter("Road1", "OnTriggerEnter");
 		Assert.Equal(new Vector3(0, 0, 25), Find("dustbeen").transform.position);
