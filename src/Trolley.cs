@@ -134,6 +134,7 @@ public class Trolley : MonoBehaviour {
 				// text, so it must stay digits only.
 				totalScore	+= 10;
 				scoreText.text	= ""+totalScore.ToString("D4");
+				OnScoreUpdate();
 				
 				// Sound is on when ISSOUND is 1 or was never set.
 				if(PlayerPrefs.GetInt("ISSOUND") == 1 || !PlayerPrefs.HasKey("ISSOUND"))
@@ -151,6 +152,7 @@ public class Trolley : MonoBehaviour {
 		case "OBSTACLES1":
 				totalScore	+= 2;
 				scoreText.text	= ""+totalScore.ToString("D4");
+				OnScoreUpdate();
 				
 				if(PlayerPrefs.GetInt("ISSOUND") == 1 || !PlayerPrefs.HasKey("ISSOUND"))
 				{

@@ -133,6 +133,8 @@ public class GameTests {
 
 	[Fact]
 	public void ScoringAddsTwoForWasteAndTenForADustbin() {
+		List<int> totals = new List<int>();
+		Trolley.ScoreUpdate += totals.Add;
 		AudioSource sound = trolley.transform.Find("Wheel").audio;
 		PlayerPrefs.SetInt("ISSOUND", 0);
 		Run(1);
@@ -142,6 +144,8 @@ public class GameTests {
 		PlayerPrefs.SetInt("ISSOUND", 1);
 		Program.Make("dustbeen");
 		Crash("dustbeen");
+		Trolley.ScoreUpdate -= totals.Add;
+		Assert.Equal(new[] { 2, 12 }, totals);
 		Assert.Equal("0012", trolley.scoreText.text);
 		Assert.True(sound.isPlaying);
 	}
