@@ -40,9 +40,21 @@ public class Dustbin : MonoBehaviour {
 		Time.maximumDeltaTime				*= 	slowFactor;
 	}
 	
+	void OnDestroy()
+	{
+		if(Time.timeScale != 1.0f)
+		{
+			ResetSlowMotion();
+		}
+	}
+	
 	void SlowMotion()
 	{
 		Debug.Log("SlowMotion "+Time.time);
+		if(Time.timeScale != 1.0f)
+		{
+			return;
+		}
 		Time.timeScale 						= newTimeScale;
 		// Dividing the step by 4 along with timeScale keeps the physics rate the same in real
 		// time.

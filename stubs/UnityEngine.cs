@@ -69,7 +69,7 @@ namespace UnityEngine {
 			return c;
 		}
 
-		internal void Kill() { gone = true; all.Remove(this); foreach (Transform t in transform.children) t.gameObject.Kill(); }
+		internal void Kill() { gone = true; all.Remove(this); SendMessage("OnDestroy", null); foreach (Transform t in transform.children) t.gameObject.Kill(); }
 	}
 
 	public class Component : Object {
@@ -208,7 +208,7 @@ namespace UnityEngine {
 	}
 
 	public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public class AsyncOperation { public bool isDone; internal string level; public float progress { get { return isDone ? 1 : 0; } } }
+	public class AsyncOperation { internal string level; public float progress; }
 	public static class Application {
 		public static string loadedLevelName;
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.load = new AsyncOperation { level = name }; }
@@ -258,7 +258,7 @@ namespace UnityEngine {
 			if (load != null) {
 				Clear();
 				Application.loadedLevelName = load.level;
-				load.isDone = true;
+				load.progress = 1;
 				load = null;
 			}
 			foreach (Routine r in routines.ToList())

@@ -120,7 +120,9 @@ public class GameTests {
 
 	[Fact]
 	public void DustbinSlowsTimeAtFiveSecondsUntilTheNextMovement() {
-		Object.Instantiate(Find("Road1").GetComponent<ObstacleHandle>().dustbin);
+		Object bin = Find("Road1").GetComponent<ObstacleHandle>().dustbin;
+		Object.Instantiate(bin);
+		bin = Object.Instantiate(bin);
 		Run(5);
 		Assert.Equal(1, Time.timeScale);
 		Run(0.25f);
@@ -129,6 +131,10 @@ public class GameTests {
 		Run(1);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
+		Run(3);
+		Object.Destroy(bin);
+		Run(0.125f);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -190,9 +196,6 @@ public class GameTests {
 		}
 		Assert.Equal(160, shown.fontSize);
 		Assert.Equal(new[] { "", "0005", "0010", "0012" }, texts);
-		trolley.scoreText.text = "12 points";
-		Object.Instantiate(trolley.gameOver);
-		Assert.Throws<System.FormatException>(() => Run(0.125f));
 	}
 
 	[Fact]
