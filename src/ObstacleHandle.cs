@@ -20,8 +20,8 @@ public class ObstacleHandle : MonoBehaviour {
 			int ranValue = Random.Range (0, wasteobj.Length);
 			
 			Vector3 newPos = transform.Find(""+(i+1)).position;
-			GameObject Creater_Clone1 = Instantiate(wasteobj[ranValue],newPos + new Vector3(Random.Range(-1.0f, 1.0f),0,Random.Range(-1.0f, 1.0f)),Quaternion.identity) as GameObject;
-			Creater_Clone1.transform.eulerAngles = new Vector3(Random.Range (-45.0f, 45.0f), 0, Random.Range (-45.0f, 45.0f));
+			GameObject waste = Instantiate(wasteobj[ranValue],newPos + new Vector3(Random.Range(-1.0f, 1.0f),0,Random.Range(-1.0f, 1.0f)),Quaternion.identity) as GameObject;
+			waste.transform.eulerAngles = new Vector3(Random.Range (-45.0f, 45.0f), 0, Random.Range (-45.0f, 45.0f));
 			// Child markers must be named by their 1-based index ("1", "2", ...); otherwise Find
 			// returns null and .gameObject throws.
 			Destroy(transform.Find(""+(i+1)).gameObject);
@@ -58,10 +58,10 @@ public class ObstacleHandle : MonoBehaviour {
 			int ranValue								= Random.Range (1, 10);
 			if(ranValue < 3 && dustbinPos != Vector3.zero)
 			{
-				GameObject Creater_Clone2						 = Instantiate(dustbin,dustbinPos,Quaternion.identity) as GameObject;
+				GameObject bin						 = Instantiate(dustbin,dustbinPos,Quaternion.identity) as GameObject;
 				// Trolley matches this exact name to award 10 points.
-				Creater_Clone2.name								 = "dustbeen";
-				Destroy(Creater_Clone2,20.0f);
+				bin.name							 = "dustbeen";
+				Destroy(bin,20.0f);
 			}
 			StartCoroutine(SetLimit());
 			break;

@@ -4,13 +4,13 @@ public class PlayerMovement : MonoBehaviour {
 	public Vector3 leftRotation;
 	public float rotateSpeed;
 	
-	private GUILayer		isClick;
+	private GUILayer		guiLayer;
 	
 	// Use this for initialization
 	void Start () {
 		// Forces a 5:3 aspect.
 		Camera.main.aspect		= 1.666667f;
-		isClick					= Camera.main.GetComponent<GUILayer>();
+		guiLayer				= Camera.main.GetComponent<GUILayer>();
 	}
 	
 	// Update is called once per frame
@@ -27,10 +27,10 @@ public class PlayerMovement : MonoBehaviour {
 		
 		// HitTest gives the GUI element under the pointer, or null; the null check must come
 		// first.
-		if(Input.GetMouseButton(0) && isClick.HitTest(Input.mousePosition) != null && isClick.HitTest(Input.mousePosition))
+		if(Input.GetMouseButton(0) && guiLayer.HitTest(Input.mousePosition) != null && guiLayer.HitTest(Input.mousePosition))
 		{
-			string gb			= isClick.HitTest(Input.mousePosition).name;
-			switch(gb)
+			string padName		= guiLayer.HitTest(Input.mousePosition).name;
+			switch(padName)
 			{
 			case "LeftPad":
 				TurnLeft();

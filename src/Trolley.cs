@@ -67,17 +67,17 @@ public class Trolley : MonoBehaviour {
 			}
 			
 			// Freezes every pedestrian during the 5 s before the game-over panel.
-			GameObject[] walkingMan		= GameObject.FindGameObjectsWithTag("PEOPLE");
-			foreach(GameObject walkingmen in walkingMan)
+			GameObject[] pedestrians		= GameObject.FindGameObjectsWithTag("PEOPLE");
+			foreach(GameObject pedestrian in pedestrians)
 			{
-				if(walkingmen.transform.GetComponent<NavMeshAgent>())
+				if(pedestrian.transform.GetComponent<NavMeshAgent>())
 				{
-					walkingmen.GetComponent<NavMeshAgent>().Stop(true);
+					pedestrian.GetComponent<NavMeshAgent>().Stop(true);
 				}
 				
-				if(walkingmen.transform.GetComponent<Rigidbody>())
+				if(pedestrian.transform.GetComponent<Rigidbody>())
 				{
-					walkingmen.GetComponent<Rigidbody>().isKinematic		=	true;
+					pedestrian.GetComponent<Rigidbody>().isKinematic		=	true;
 				}
 			}
 			
