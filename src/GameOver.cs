@@ -15,9 +15,8 @@ public class GameOver : MonoBehaviour {
 		
 		
 		
-		int value				= 0;
 		// Throws unless the text is digits, such as "0012".
-		value					= int.Parse(scoreText.text);
+		int value				= int.Parse(scoreText.text);
 		
 		yield return new WaitForSeconds(0.5f);
 		
@@ -27,7 +26,7 @@ public class GameOver : MonoBehaviour {
 		do {
 			yield return new WaitForSeconds(0.001f);
 			i += 5;
-			score.text = ""+i.ToString("D4");
+			score.text = i.ToString("D4");
 		}while(i < value);
 		
 		score.text			= scoreText.text;

@@ -13,7 +13,7 @@ public class PeopleWalk : MonoBehaviour {
 		// child.
 		pathIndex = Random.Range(0, pathGO.transform.childCount); 
 		agent = GetComponent<NavMeshAgent>();
-		destination = pathGO.transform.GetChild(pathIndex).transform; 
+		destination = pathGO.transform.GetChild(pathIndex); 
 		agent.SetDestination(destination.position);
 	}
 	
@@ -24,7 +24,7 @@ public class PeopleWalk : MonoBehaviour {
 		{
 			// Within 0.3 m, a new random waypoint is picked. It may be the same one.
 			pathIndex = Random.Range(0, pathGO.transform.childCount); 
-			destination = pathGO.transform.GetChild(pathIndex).transform; 
+			destination = pathGO.transform.GetChild(pathIndex); 
 			agent.SetDestination(destination.position);
 		}
 	}

@@ -63,6 +63,6 @@ public class PlayerMovement : MonoBehaviour {
 	
 	void OnCollisionEnter(Collision other)
 	{
-		Debug.Log(""+other.transform.name);
+		Debug.Log(other.transform.name);
 	}
 }

@@ -8,7 +8,7 @@ public class Trolley : MonoBehaviour {
 	
 	private Animator		playerAnim;
 	private PlayerController playerScript;
-	private int totalScore	= 00;
+	private int totalScore	= 0;
 	
 	private NavMeshAgent carAgent;
 	
@@ -52,7 +52,7 @@ public class Trolley : MonoBehaviour {
 				transform.FindChild("Wheel").GetComponent<TrolleyWheel>().enabled		= false;
 		
 				// The camera stops following and orbits the player's Body.
-				Camera.main.GetComponent<SmoothFollow>().target							= GameObject.FindGameObjectWithTag("PLAYER").transform.FindChild("Body").transform;
+				Camera.main.GetComponent<SmoothFollow>().target							= GameObject.FindGameObjectWithTag("PLAYER").transform.FindChild("Body");
 				Camera.main.GetComponent<SmoothFollow>().enabled						= false;
 				Camera.main.GetComponent<CameraRotate>().enabled						= true;
 		
@@ -97,7 +97,7 @@ public class Trolley : MonoBehaviour {
 				playerScript.enabled					= false;
 				transform.FindChild("Wheel").GetComponent<TrolleyWheel>().enabled		= false;
 		
-				Camera.main.GetComponent<SmoothFollow>().target							= GameObject.FindGameObjectWithTag("PLAYER").transform.FindChild("Body").transform;
+				Camera.main.GetComponent<SmoothFollow>().target							= GameObject.FindGameObjectWithTag("PLAYER").transform.FindChild("Body");
 				Camera.main.GetComponent<SmoothFollow>().enabled						= false;
 				Camera.main.GetComponent<CameraRotate>().enabled						= true;
 		
@@ -133,7 +133,7 @@ public class Trolley : MonoBehaviour {
 				// Bin 10, waste 2. D4 pads to four digits: 12 becomes "0012". GameOver parses this
 				// text, so it must stay digits only.
 				totalScore	+= 10;
-				scoreText.text	= ""+totalScore.ToString("D4");
+				scoreText.text	= totalScore.ToString("D4");
 				OnScoreUpdate();
 				
 				// Sound is on when ISSOUND is 1 or was never set.
@@ -151,7 +151,7 @@ public class Trolley : MonoBehaviour {
 		{
 		case "OBSTACLES1":
 				totalScore	+= 2;
-				scoreText.text	= ""+totalScore.ToString("D4");
+				scoreText.text	= totalScore.ToString("D4");
 				OnScoreUpdate();
 				
 				if(PlayerPrefs.GetInt("ISSOUND") == 1 || !PlayerPrefs.HasKey("ISSOUND"))
@@ -181,6 +181,6 @@ public class Trolley : MonoBehaviour {
 		
 		playerAnim.SetTrigger("isCrash");
 		
-		GetComponent<AudioSource>().audio.mute	= true;
+		GetComponent<AudioSource>().mute	= true;
 	}
 }
