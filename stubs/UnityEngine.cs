@@ -69,7 +69,7 @@ namespace UnityEngine {
 			return c;
 		}
 
-		internal void Kill() { gone = true; all.Remove(this); SendMessage("OnDestroy", null); foreach (Transform t in transform.children) t.gameObject.Kill(); }
+		internal void Kill() { if (gone) return; gone = true; all.Remove(this); SendMessage("OnDestroy", null); foreach (Transform t in transform.children) t.gameObject.Kill(); }
 	}
 
 	public class Component : Object {
